@@ -6,6 +6,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using CERTCLILib;
 using CERTENROLLLib;
+using X509KeyUsageFlags = CERTENROLLLib.X509KeyUsageFlags;
 using LicenseLib;
 using NCryptoAPI.Models;
 using NCryptoAPI.SafeHandles;

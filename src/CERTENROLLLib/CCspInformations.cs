@@ -1,0 +1,12 @@
+using System.Runtime.InteropServices;
+
+namespace CERTENROLLLib
+{
+	/// <summary>
+	/// Creatable object of ICspInformations.
+	/// </summary>
+	[ComImport, Guid("728AB308-217D-11DA-B2A4-000E7BBB2B09"), CoClass(typeof(object)), TypeIdentifier]
+	public interface CCspInformations : ICspInformations
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using System.Runtime.InteropServices;
+
+namespace CERTENROLLLib
+{
+	/// <summary>
+	/// Creatable object of IObjectIds.
+	/// </summary>
+	[ComImport, Guid("728AB301-217D-11DA-B2A4-000E7BBB2B09"), CoClass(typeof(object)), TypeIdentifier]
+	public interface CObjectIds : IObjectIds
+	{
+	}
+}

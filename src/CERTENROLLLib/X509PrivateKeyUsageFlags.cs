@@ -1,0 +1,8 @@
+namespace CERTENROLLLib
+{
+	public enum X509PrivateKeyUsageFlags
+	{
+		XCN_NCRYPT_ALLOW_USAGES_NONE = 0,
+		XCN_NCRYPT_ALLOW_ALL_USAGES = 16777215
+	}
+}
