@@ -6,8 +6,8 @@ using System.Security.Cryptography.X509Certificates;
 namespace NCryptoAPI.Implements
 {
     /// <summary>
-    /// Finds a certificate by issuer distinguished name and serial number, searching two stores in
-    /// a fixed order.
+    /// Finds a certificate by issuer distinguished name and serial number, searching the listed
+    /// stores in order.
     /// </summary>
     public class DefaultCertLoader : NCryptoAPI.Intefaces.ICertLoader
     {
@@ -50,15 +50,17 @@ namespace NCryptoAPI.Implements
 
         public X509Certificate2 GetCert(string Issuer, string SerialNumber)
         {
-            X509Certificate2 Result = LoadCert(LicenseLib.LicenseOperations.StringDeCrypt("f452721d-6154-4482-b4c1-e4ecd8d73b7c","f2LRxsKLqJmahD5WtXv/IQ=="),Issuer,SerialNumber);
-            if (Result != null)
+            // The stores are searched in list order; a later store is searched only when the
+            // earlier ones return nothing.
+            foreach (String StoreName in StoresName)
             {
-                return Result;
+                X509Certificate2 Result = LoadCert(StoreName, Issuer, SerialNumber);
+                if (Result != null)
+                {
+                    return Result;
+                }
             }
-
-            // The second store is searched only when the first store returns nothing.
-            Result = LoadCert(LicenseLib.LicenseOperations.StringDeCrypt("f452721d-6154-4482-b4c1-e4ecd8d73b7c", "m93bmPz79olGDW7aA1zWrg=="), Issuer, SerialNumber);
-            return Result;
+            return null;
         }
     }
 }
