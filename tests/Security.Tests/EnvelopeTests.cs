@@ -1,0 +1,44 @@
+using System.Security.Cryptography.X509Certificates;
+using NCryptoAPI;
+using NCryptoAPI.Implements;
+
+/// <summary>
+/// Issue 6: finding a recipient's certificate in the listed stores. Wine's crypt32 cannot stream
+/// enveloped messages, so encryption and decryption give no output here.
+/// </summary>
+public class EnvelopeTests
+{
+    static readonly string CaContainer = TestCerts.Name("loader-ca");
+    static readonly X509Certificate2 Ca = TestCerts.Make(CaContainer, "CN=Loader CA");
+
+    static X509Certificate2 Issued(string subject) =>
+        TestCerts.Make(TestCerts.Name("loader"), subject, 7, DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(30), Ca, CaContainer);
+
+    [Fact]
+    public void LoaderTakesTheCertificateFromTheFirstListedStoreThatHasIt()
+    {
+        string first = TestCerts.Name("first"), second = TestCerts.Name("second"), empty = TestCerts.Name("empty");
+        X509Certificate2 inFirst = Issued("CN=In First"), inSecond = Issued("CN=In Second");
+        TestCerts.AddToStore(first, inFirst);
+        TestCerts.AddToStore(second, inSecond);
+
+        Assert.Equal(inFirst.Thumbprint, new DefaultCertLoader(new List<string> { empty, first, second }).GetCert(Ca.Subject, "07").Thumbprint);
+        Assert.Equal(inSecond.Thumbprint, new DefaultCertLoader(new List<string> { second, first }).GetCert(Ca.Subject, "07").Thumbprint);
+    }
+
+    [Fact]
+    public void LoaderGivesNullWhenNoListedStoreHasTheCertificate()
+    {
+        string store = TestCerts.Name("other");
+        TestCerts.AddToStore(store, Issued("CN=Other"));
+        var loader = new DefaultCertLoader(new List<string> { store });
+        Assert.Null(loader.GetCert(Ca.Subject, "08"));
+        Assert.Null(loader.GetCert("CN=Unknown CA", "07"));
+
+        var decrypt = new CryptDecryptData();
+        decrypt.InitStores(new List<string> { store });
+        // A message that is not enveloped stops at its first update.
+        Assert.Contains("CryptMsgUpdate", decrypt.DecryptMessage(new byte[] { 0x30, 0x03, 0x02, 0x01, 0x01 }, out byte[] message));
+        Assert.Null(message);
+    }
+}
