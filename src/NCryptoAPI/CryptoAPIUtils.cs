@@ -414,6 +414,8 @@ namespace NCryptoAPI
             // Key is only non-null after the second export succeeds. A caller must check the
             // returned message before using it.
             Key = null;
+            ProviderContextSafeHandle hProv = null;
+            KeySafeHandle hKey = null;
 
             try
             {
@@ -432,9 +434,9 @@ namespace NCryptoAPI
                         WinErrors.GetSystemMessage(LastError));
                 }
 
-                // These wrappers take ownership of the native handles so they are released when
-                // collected. Every early return after this point relies on that.
-                ProviderContextSafeHandle hProv = new ProviderContextSafeHandle(hCryptProv);
+                // These wrappers take ownership of the native handles; the finally block releases
+                // the key before its provider on every return.
+                hProv = new ProviderContextSafeHandle(hCryptProv);
 
                 if (!CryptoAPI.CryptGetUserKey(hCryptProv, (uint) Algorithm.AT_KEYEXCHANGE, ref hCryptUserKey))
                 {
@@ -445,7 +447,7 @@ namespace NCryptoAPI
                 }
 
 
-                KeySafeHandle hKey = new KeySafeHandle(hCryptUserKey);
+                hKey = new KeySafeHandle(hCryptUserKey);
                 uint KeySize = 0;
 
                 if (!CryptoAPI.CryptExportKey(hCryptUserKey, IntPtr.Zero, (uint) ExportImportBlobType.PUBLICKEYBLOB,
@@ -478,6 +480,11 @@ namespace NCryptoAPI
             catch (Exception err)
             {
                 return err.Message;
+            }
+            finally
+            {
+                hKey?.Dispose();
+                hProv?.Dispose();
             }
         }
 
@@ -782,6 +789,7 @@ namespace NCryptoAPI
                 // exception path frees them. The native key-info block is freed only if it was
                 // allocated.
                 store?.Dispose();
+                key?.Dispose();
                 prov?.Dispose();
                 if (pKeyInfo != IntPtr.Zero)
                 {
@@ -789,7 +797,6 @@ namespace NCryptoAPI
                     Marshal.FreeHGlobal(pKeyInfo);
                 }
 
-                key?.Dispose();
                 CertCtx?.Dispose();
             }
         }

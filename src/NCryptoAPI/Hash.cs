@@ -68,6 +68,13 @@ namespace NCryptoAPI
                 // propagating.
                 return e.Message;
             }
+            finally
+            {
+                if (hHash != null)
+                {
+                    hHash.Dispose();
+                }
+            }
         }
 
         /// <summary>
