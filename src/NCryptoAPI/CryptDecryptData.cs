@@ -134,8 +134,9 @@ namespace NCryptoAPI
                 info.cRecipients = (uint)Receivers.Count;
                 // The array of recipient CERT_INFO entries is built here, and its address is
                 // passed inside the encode structure.
-                info.rgpRecipients = Marshal.UnsafeAddrOfPinnedArrayElement(
-                    Receivers.Select(c => c.CertInfo).ToArray(), 0);
+                IntPtr[] recipients = GC.AllocateArray<IntPtr>(Receivers.Count, true);
+                Receivers.Select(c => c.CertInfo).ToArray().CopyTo(recipients, 0);
+                info.rgpRecipients = Marshal.UnsafeAddrOfPinnedArrayElement(recipients, 0);
                 // The sender's provider handle is used for the content encryption.
                 info.hCryptProv = Sender.hProv;
                 structPtr = Marshal.AllocHGlobal(Marshal.SizeOf(info));
@@ -193,6 +194,8 @@ namespace NCryptoAPI
                     }
                     LenToRead -= ByteToRead;
                 }
+                // The recipients' array stays pinned and reachable until the last update.
+                GC.KeepAlive(recipients);
                 return Messages.Library_init();
             }
             catch (Exception ex)
@@ -327,7 +330,8 @@ namespace NCryptoAPI
                                             WinErrors.GetSystemMessage(err));
                                     }
 
-                                    result = new byte[needed];
+                                    // Pinned, so that the pointers CryptoAPI writes into it stay valid.
+                                    result = GC.AllocateArray<byte>((int)needed, true);
                                     if (!CryptMsgGetParam(hMsg.Handle, CMSG_RECIPIENT_INFO_PARAM, (uint)i, result, ref needed))
                                     {
                                         int err = Marshal.GetLastWin32Error();
@@ -350,6 +354,7 @@ namespace NCryptoAPI
 
                                         byte[] BuffSerialNum = new byte[info.SerialNumber.cbData];
                                         Marshal.Copy(info.SerialNumber.pbData, BuffSerialNum, 0, (int)info.SerialNumber.cbData);
+                                        GC.KeepAlive(result);
                                         // CryptoAPI keeps serial numbers least significant byte
                                         // first, so the bytes are reversed to get the usual hex
                                         // order. For example, the bytes 01 0A give "0A01". The
@@ -602,7 +607,8 @@ namespace NCryptoAPI
                                             WinErrors.GetSystemMessage(err)));
                                     }
 
-                                    result = new byte[needed];
+                                    // Pinned, so that the pointers CryptoAPI writes into it stay valid.
+                                    result = GC.AllocateArray<byte>((int)needed, true);
                                     if (!CryptMsgGetParam(hMsg.Handle, CMSG_RECIPIENT_INFO_PARAM, (uint)i, result, ref needed))
                                     {
                                         int err = Marshal.GetLastWin32Error();
@@ -621,6 +627,7 @@ namespace NCryptoAPI
 
                                         byte[] BuffSerialNum = new byte[info.SerialNumber.cbData];
                                         Marshal.Copy(info.SerialNumber.pbData, BuffSerialNum, 0, (int)info.SerialNumber.cbData);
+                                        GC.KeepAlive(result);
                                         // The bytes are reversed because CryptoAPI stores serial
                                         // numbers least significant byte first. For example, the
                                         // bytes 01 0A become "0A01".

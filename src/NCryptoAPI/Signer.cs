@@ -210,6 +210,8 @@ namespace NCryptoAPI
                 SignedInfo.rgSigners = pSignInfo;
                 // The CRLs are laid out as a contiguous native array of blobs, each pointing at
                 // its own copy of the CRL bytes.
+                // The blob memory is kept reachable until the last update has encoded the CRLs.
+                List<MemorySafeHandle> CRLBlobs = new List<MemorySafeHandle>();
                 if (CRLs.Count > 0)
                 {
                     SignedInfo.cCrlEncoded = (uint)CRLs.Count;
@@ -221,6 +223,7 @@ namespace NCryptoAPI
                     {
                         MemorySafeHandle CRLBlob = new MemorySafeHandle(Marshal.AllocHGlobal(
                             crl.RawData.Length));
+                        CRLBlobs.Add(CRLBlob);
                         Marshal.Copy(crl.RawData, 0, CRLBlob.Handle, crl.RawData.Length);
                         object newBlob = new CryptoAPI.CRYPTOAPI_BLOB()
                         {
@@ -233,6 +236,7 @@ namespace NCryptoAPI
                         MovePoint += CRLSize;
                     }
                     SignedInfo.rgCrlEncoded = CRLsBlob.Handle;
+                    CRLBlobs.Add(CRLsBlob);
                     
                 }
 
@@ -285,6 +289,7 @@ namespace NCryptoAPI
                     }
                     BuffLenIn -= BuffLen;
                 }
+                GC.KeepAlive(CRLBlobs);
 
                 return SignerStrings.CreateSignSuccses;
             }
