@@ -1,4 +1,3 @@
-using System.Numerics;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -32,7 +31,7 @@ public static class TestCerts
         using RSACryptoServiceProvider signer = issuerContainer == null ? null : Key(issuerContainer);
         X509Certificate2 cert = request.Create(issuer?.SubjectName ?? request.SubjectName,
             X509SignatureGenerator.CreateForRSA(signer ?? key, RSASignaturePadding.Pkcs1), notBefore, notAfter,
-            BigInteger.Parse(serial.ToString()).ToByteArray().Reverse().ToArray());
+            new byte[] { (byte)serial });
         var info = new CryptoAPI.CRYPT_KEY_PROV_INFO
         {
             pwszContainerName = container, pwszProvName = Provider, dwProvType = ProviderType, dwKeySpec = 1
