@@ -123,7 +123,7 @@ namespace NCryptoAPI
             dwKeySpec = keySpec;
             if (!string.IsNullOrEmpty(Pin))
             {
-                uint param = keySpec == CryptoAPI.AT_SIGNATURE ? CryptoAPI.PP_SIGNATURE_PIN : CryptoAPI.PP_KEYEXCHANGE_PIN;
+                uint param = keySpec == (uint)Algorithm.AT_SIGNATURE ? CryptoAPI.PP_SIGNATURE_PIN : CryptoAPI.PP_KEYEXCHANGE_PIN;
                 if (!CryptoAPI.CryptSetProvParam(prov, param, System.Text.Encoding.ASCII.GetBytes(Pin + "\0"), 0))
                 {
                     return Error(PinError);

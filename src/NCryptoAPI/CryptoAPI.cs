@@ -21,8 +21,6 @@ namespace NCryptoAPI
         public const uint HP_HASHSIZE = 0x0004;
         public const uint PP_KEYEXCHANGE_PIN = 32;
         public const uint PP_SIGNATURE_PIN = 33;
-        public const uint AT_SIGNATURE = 2;
-        public const uint CERT_STORE_CLOSE_FORCE_FLAG = 0x00000001;
         public const uint CRYPT_ACQUIRE_SILENT_FLAG = 0x00000040;
         /// <summary>
         /// Смена пароля на контейнере (параметр провайдера ГОСТ)
