@@ -9,6 +9,8 @@ public class CrlTests
 {
     static readonly string CaContainer = TestCerts.Name("crl-ca");
     static readonly X509Certificate2 Ca = TestCerts.Make(CaContainer, "CN=Test CRL CA, O=Security Tests");
+    static readonly string OtherCaContainer = TestCerts.Name("crl-ca-other");
+    static readonly X509Certificate2 OtherCa = TestCerts.Make(OtherCaContainer, "CN=Other CRL CA, O=Security Tests");
 
     static DateTime ThisUpdate(int number) => DateTime.UtcNow.Date.AddHours(number);
 
@@ -30,9 +32,6 @@ public class CrlTests
         Assert.ThrowsAny<Exception>(() => new CRL(Ca.RawData));
     }
 
-    // Remove is not run here: under Wine, deleting a CRL taken from a system store releases the
-    // store's inner context twice (Collection_deleteCRL) and corrupts the process heap. Wine also
-    // keeps only one of the two CRLs once the store is written, where Windows keeps both.
     [Fact]
     public void StoreAddsListsAndOpensAgain()
     {
@@ -46,9 +45,24 @@ public class CrlTests
         GC.WaitForPendingFinalizers();
 
         store.Open();
-        List<CRL> kept = store.CRLs;
-        Assert.NotEmpty(kept);
-        Assert.All(kept, crl => Assert.Contains(crl.NextUpdate.ToUniversalTime(), new[] { ThisUpdate(3), ThisUpdate(4) }.Select(t => t.AddDays(7))));
+        Assert.Equal(new[] { ThisUpdate(3), ThisUpdate(4) }, store.CRLs.Select(crl => crl.ThisUpdate.ToUniversalTime()).OrderBy(t => t));
+        store.Close();
+    }
+
+    [Fact]
+    public void StoreRemovesAListTakenFromCRLs()
+    {
+        var store = new CRLStore(TestCerts.Name("crl-remove"));
+        store.Open();
+        store.Add(new CRL(TestCerts.Crl(Ca, CaContainer, 5, 9)));
+        store.Add(new CRL(TestCerts.Crl(OtherCa, OtherCaContainer, 6, 10)));
+        // Wine's Collection_deleteCRL releases the store's inner context of the removed list once
+        // more than it holds, so the list's last release would write to freed memory. A second
+        // listing holds one more reference to it and is never released in this run.
+        store.CRLs.ForEach(crl => GC.SuppressFinalize(crl.SafeCRLcontext));
+
+        store.Remove(store.CRLs.Single(crl => crl.ThisUpdate.ToUniversalTime() == ThisUpdate(5)));
+        Assert.Equal(new[] { ThisUpdate(6) }, store.CRLs.Select(crl => crl.ThisUpdate.ToUniversalTime()));
         store.Close();
     }
 
@@ -57,10 +71,12 @@ public class CrlTests
     {
         Assert.Empty(store.CRLs);
         store.Add(new CRL(TestCerts.Crl(Ca, CaContainer, 3, 5, 6)));
-        store.Add(new CRL(TestCerts.Crl(Ca, CaContainer, 4, 7, 8)));
+        // Wine reads a written store back with CERT_STORE_ADD_REPLACE_EXISTING, which keeps one
+        // CRL per issuer, so the two lists come from two issuers.
+        store.Add(new CRL(TestCerts.Crl(OtherCa, OtherCaContainer, 4, 7, 8)));
 
         List<CRL> listed = store.CRLs;
-        Assert.All(listed, crl => Assert.Equal(Ca.SubjectName.Name, crl.Issuer.Name));
-        Assert.Equal(new[] { ThisUpdate(3), ThisUpdate(4) }, listed.Select(crl => crl.ThisUpdate.ToUniversalTime()).OrderBy(t => t));
+        Assert.Equal(new[] { (Ca.SubjectName.Name, ThisUpdate(3)), (OtherCa.SubjectName.Name, ThisUpdate(4)) },
+            listed.Select(crl => (crl.Issuer.Name, crl.ThisUpdate.ToUniversalTime())).OrderBy(pair => pair.Item2));
     }
 }
