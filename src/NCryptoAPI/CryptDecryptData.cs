@@ -106,7 +106,7 @@ namespace NCryptoAPI
 
         /// <summary>
         /// The loop keeps calling Read until the buffer is full, since a single Read may return
-        /// fewer bytes than asked for.
+        /// fewer bytes than asked for; it throws EndOfStreamException if the stream ends first.
         /// </summary>
         public void ReadBuffFromStream(Stream stream, byte[] buff)
         {
@@ -115,6 +115,8 @@ namespace NCryptoAPI
             do
             {
                 int read = stream.Read(buff, AllRead, len);
+                if (read <= 0)
+                    throw new EndOfStreamException();
                 AllRead += read;
                 len -= read;
             } while (len > 0);

@@ -41,4 +41,25 @@ public class EnvelopeTests
         Assert.Contains("CryptMsgUpdate", decrypt.DecryptMessage(new byte[] { 0x30, 0x03, 0x02, 0x01, 0x01 }, out byte[] message));
         Assert.Null(message);
     }
+
+    /// <summary>A stream that throws once it has been read at its end a hundred times, so that a read loop that never
+    /// stops fails instead of hanging.</summary>
+    class ShortStream(byte[] data) : MemoryStream(data)
+    {
+        int readsAtEnd;
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            int read = base.Read(buffer, offset, count);
+            if (read == 0 && ++readsAtEnd > 100) throw new InvalidOperationException("read at its end for ever");
+            return read;
+        }
+    }
+
+    [Fact]
+    public void InputShorterThanItsStatedLengthStopsWithAnError()
+    {
+        Assert.Equal(new EndOfStreamException().Message,
+            new CryptDecryptData().DecryptMessageStream(new ShortStream(new byte[3]), 10, new MemoryStream()));
+    }
 }
