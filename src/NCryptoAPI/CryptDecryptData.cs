@@ -174,7 +174,8 @@ namespace NCryptoAPI
                     // Progress runs from 1 to 100 before each chunk is sent. For example, with
                     // 10000 bytes and 5904 still left it is (4096*100)/10000+1 = 41. The ulong
                     // cast keeps the multiplication from overflowing. A length of zero never
-                    // enters the loop, so the division never sees zero.
+                    // enters the loop, so the division never sees zero; its final update follows
+                    // the loop.
                     progress = (int)(((ulong)(LenMessStream - LenToRead) * 100) / LenMessStream) + 1;
 
                     // The last chunk is shrunk to fit what remains, so that every byte read is
@@ -195,6 +196,12 @@ namespace NCryptoAPI
                             WinErrors.GetSystemMessage(err));
                     }
                     LenToRead -= ByteToRead;
+                }
+                if (LenMessStream == 0 && !CryptMsgUpdate(hMsg.Handle, buff, 0, true))
+                {
+                    int err = Marshal.GetLastWin32Error();
+                    return string.Format(Messages.Write_Data_Error(), err,
+                        WinErrors.GetSystemMessage(err));
                 }
                 // The recipients' array stays pinned and reachable until the last update.
                 GC.KeepAlive(recipients);

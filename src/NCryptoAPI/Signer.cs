@@ -265,7 +265,7 @@ namespace NCryptoAPI
                 uint BuffLenIn = DataLenIn;
                 uint BuffLen = 1024 * 4;
                 byte[] Buff = new byte[BuffLen];
-                // With DataLenIn of zero the loop never runs, so no final update is sent.
+                // With DataLenIn of zero the loop never runs, and the final update is sent after it.
                 while (BuffLenIn > 0)
                 {
                     // Progress is 1-based per chunk; with 10000 bytes and 4096 done it shows 41.
@@ -288,6 +288,12 @@ namespace NCryptoAPI
                             WinErrors.GetSystemMessage(code));
                     }
                     BuffLenIn -= BuffLen;
+                }
+                if (DataLenIn == 0 && !CryptoAPI.CryptMsgUpdate(msgHandle.Handle, Buff, 0, true))
+                {
+                    int code = Marshal.GetLastWin32Error();
+                    return String.Format(SignerStrings.CryptMsgUpdateError1, code,
+                        WinErrors.GetSystemMessage(code));
                 }
                 GC.KeepAlive(CRLBlobs);
 

@@ -34,6 +34,12 @@ public class SignerTests
         Assert.Equal("", noKey.InitFromCertificate(Cert));
         Assert.Contains("CryptMsgOpenToEncode", new Signer().CreateSign(noKey, TestCerts.Sha256Oid, Data, out sign, true, false));
 
+        // The property names a signature key that the container lacks, so the final update fails; empty content
+        // gets its final update too.
+        using CertContext noSignatureKey = TestCerts.Context(TestCerts.Make(TestCerts.Name("nosigkey"), "CN=No Signature Key", 1,
+            DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(30), keySpec: 2));
+        Assert.Contains("CryptMsgUpdate", new Signer().CreateSign(noSignatureKey, TestCerts.Sha256Oid, new byte[0], out sign, false, false));
+
         Assert.Contains("CryptMsgUpdate", new Signer().AddSign(context, TestCerts.Sha256Oid, new byte[] { 1, 2, 3 }, Data,
             out byte[] result, false, false));
         Assert.Null(result);

@@ -22,9 +22,10 @@ public static class TestCerts
         new RSACryptoServiceProvider(2048, new CspParameters((int)ProviderType, Provider, container) { KeyNumber = 1 })
         { PersistKeyInCsp = true };
 
-    /// <summary>A certificate signed by its own key, or by the issuer's key, with the key-provider property set.</summary>
+    /// <summary>A certificate signed by its own key, or by the issuer's key, with the key-provider property set
+    /// (the key is the container's exchange key; keySpec is what the property names).</summary>
     public static X509Certificate2 Make(string container, string subject, int serial, DateTimeOffset notBefore,
-        DateTimeOffset notAfter, X509Certificate2 issuer = null, string issuerContainer = null)
+        DateTimeOffset notAfter, X509Certificate2 issuer = null, string issuerContainer = null, uint keySpec = 1)
     {
         using RSACryptoServiceProvider key = Key(container);
         var request = new CertificateRequest(subject, key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
@@ -34,7 +35,7 @@ public static class TestCerts
             new byte[] { (byte)serial });
         var info = new CryptoAPI.CRYPT_KEY_PROV_INFO
         {
-            pwszContainerName = container, pwszProvName = Provider, dwProvType = ProviderType, dwKeySpec = 1
+            pwszContainerName = container, pwszProvName = Provider, dwProvType = ProviderType, dwKeySpec = keySpec
         };
         IntPtr pInfo = Marshal.AllocHGlobal(Marshal.SizeOf(info));
         Marshal.StructureToPtr(info, pInfo, false);
