@@ -403,10 +403,10 @@ namespace NCryptoAPI
                                                     return string.Format(Messages.ProtInfo_error(), err,
                                                         WinErrors.GetSystemMessage(err));
                                                 }
-                                                // Later recipients are still checked, and each match
-                                                // issues another decrypt control call on the same
-                                                // message.
+                                                // The message is decrypted once, so later
+                                                // recipients are not checked.
                                                 HasData = true;
+                                                break;
                                             }
                                         }
                                     }
