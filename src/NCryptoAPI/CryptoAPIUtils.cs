@@ -900,19 +900,19 @@ namespace NCryptoAPI
                     if (!CryptoAPI.CryptDecodeObject((uint) dwEncodingType.X509_ASN_ENCODING | (uint) dwEncodingType.PKCS_7_ASN_ENCODING,
                         CryptoAPIUtils.CryptoAPIUtils_71(),
                         Extension.RawData,
-                        (uint) Extension.RawData.Length, (uint) dwFlags.CRYPT_DECODE_ALLOC_FLAG, IntPtr.Zero, ref cbStructInfo))
+                        (uint) Extension.RawData.Length, (uint) dwFlags.None, IntPtr.Zero, ref cbStructInfo))
                     {
                         int LastError = Marshal.GetLastWin32Error();
                         throw new Exception(string.Format(CryptoAPIUtils.CryptoAPIUtils_72(), LastError, WinErrors.GetSystemMessage(LastError)));
                     }
 
-                    MemorySafeHandle memory = new MemorySafeHandle(Marshal.AllocHGlobal((int) cbStructInfo));
+                    using MemorySafeHandle memory = new MemorySafeHandle(Marshal.AllocHGlobal((int) cbStructInfo));
 
 
                     if (!CryptoAPI.CryptDecodeObject((uint) dwEncodingType.X509_ASN_ENCODING | (uint) dwEncodingType.PKCS_7_ASN_ENCODING,
                         CryptoAPIUtils.CryptoAPIUtils_73(),
                         Extension.RawData,
-                        (uint) Extension.RawData.Length, (uint) dwFlags.CRYPT_DECODE_ALLOC_FLAG, memory.Handle, ref cbStructInfo))
+                        (uint) Extension.RawData.Length, (uint) dwFlags.None, memory.Handle, ref cbStructInfo))
                     {
                         int LastError = Marshal.GetLastWin32Error();
                         throw new Exception(string.Format(CryptoAPIUtils.CryptoAPIUtils_74(), LastError, WinErrors.GetSystemMessage(LastError)));
@@ -928,7 +928,7 @@ namespace NCryptoAPI
                     for (int DPIndex = 0; DPIndex < CDPInfo.cDistPoint; ++DPIndex)
                     {
                         CryptoAPI.CRL_DIST_POINT DPEntry = (CryptoAPI.CRL_DIST_POINT) Marshal.PtrToStructure(
-                            new IntPtr(CDPInfo.rgDistPoint.ToInt32() + DPIndex * DPcbSize), typeof(CryptoAPI.CRL_DIST_POINT));
+                            new IntPtr(CDPInfo.rgDistPoint.ToInt64() + DPIndex * DPcbSize), typeof(CryptoAPI.CRL_DIST_POINT));
 
                         // Only full-name distribution points are read here. The number of
                         // alternative-name entries comes from that union member.
@@ -938,7 +938,7 @@ namespace NCryptoAPI
                         for (int cAltIndex = 0; cAltIndex < cAltEntry; ++cAltIndex)
                         {
                             CryptoAPI.CERT_ALT_NAME_ENTRY cAlt = (CryptoAPI.CERT_ALT_NAME_ENTRY) Marshal.PtrToStructure(
-                                new IntPtr(DPEntry.DistPointName.FullName.FullName.rgAltEntry.ToInt32() +
+                                new IntPtr(DPEntry.DistPointName.FullName.FullName.rgAltEntry.ToInt64() +
                                            cAltIndex * AlEntrycbSize), typeof(CryptoAPI.CERT_ALT_NAME_ENTRY));
 
                             uint dwAltNameChoice = cAlt.dwAltNameChoice;

@@ -7,8 +7,7 @@ namespace NCryptoAPI
     {
         None = 0,
         CRYPT_FIRST = 1,
-        CRYPT_NEXT = 2,
-        CRYPT_DECODE_ALLOC_FLAG = 0x8000
+        CRYPT_NEXT = 2
     }
 
     /// <summary>
