@@ -627,24 +627,28 @@ namespace NCryptoAPI
                     }
 
                     ProviderContextSafeHandle hProv = new ProviderContextSafeHandle(hourProv);
+                    IntPtr hourKey = IntPtr.Zero;
 
                     // Получаем ключ
-                    if (!CryptoAPI.CryptGetProvParam(hourProv, (UInt32) RequestParametersType.PP_CONTAINER,
-                        KEY_ID_CERT, ref KEY_ID_SIZE, 0))
+                    if (!CryptoAPI.CryptGetUserKey(hourProv, (UInt32) Algorithm.AT_KEYEXCHANGE, ref hourKey) ||
+                        !CryptoAPI.CryptGetKeyParam(hourKey, (UInt32) KeyParameters.KP_KEYVAL, KEY_ID_CERT, ref KEY_ID_SIZE, 0))
                     {
-                        // The provider handle is released on both the failure and success paths
-                        // before leaving this iteration. Otherwise each container visited would
-                        // leak one acquired context.
+                        // The error is read first, because releasing the handles can overwrite it.
+                        // The key and provider handles are released on both the failure and
+                        // success paths before leaving this iteration. Otherwise each container
+                        // visited would leak one acquired context.
+                        int LastError = Marshal.GetLastWin32Error();
+                        new KeySafeHandle(hourKey).Dispose();
                         hProv.Dispose();
 
-                        int LastError = Marshal.GetLastWin32Error();
                         return string.Format(CryptoAPIUtils.CryptoAPIUtils_56(), LastError,
                             WinErrors.GetSystemMessage(LastError));
                     }
 
+                    new KeySafeHandle(hourKey).Dispose();
                     hProv.Dispose();
 
-                    // Сравниваем лдюч контекста и имя контейнера
+                    // Сравниваем лдюч контекста и ключ контейнера
                     if (KEY_ID_CONT.SequenceEqual(KEY_ID_CERT))
                     {
                         // Нашли то что нужно

@@ -41,8 +41,7 @@ namespace NCryptoAPI
     /// </summary>
     public enum RequestParametersType : uint
     {
-        PP_ENUMCONTAINERS = 2,
-        PP_CONTAINER = 6
+        PP_ENUMCONTAINERS = 2
     }
 
     /// <summary>
