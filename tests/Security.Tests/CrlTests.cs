@@ -3,7 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using NCryptoAPI;
 
 /// <summary>
-/// Issue 4: reading a CRL and keeping CRLs in a system store.
+/// Reading a CRL and keeping CRLs in a system store.
 /// </summary>
 public class CrlTests
 {

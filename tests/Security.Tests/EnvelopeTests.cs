@@ -3,7 +3,7 @@ using NCryptoAPI;
 using NCryptoAPI.Implements;
 
 /// <summary>
-/// Issue 6: finding a recipient's certificate in the listed stores. Wine's crypt32 cannot stream
+/// Finding a recipient's certificate in the listed stores. Wine's crypt32 cannot stream
 /// enveloped messages, so encryption and decryption give no output here.
 /// </summary>
 public class EnvelopeTests

@@ -4,7 +4,7 @@ using System.Text;
 using NCryptoAPI;
 
 /// <summary>
-/// Issue 3: a certificate's key and provider, hashing, signing a hash, stores and key containers.
+/// A certificate's key and provider, hashing, signing a hash, stores and key containers.
 /// </summary>
 public class HashTests
 {

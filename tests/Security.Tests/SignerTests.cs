@@ -2,7 +2,7 @@ using System.Security.Cryptography.X509Certificates;
 using NCryptoAPI;
 
 /// <summary>
-/// Issue 5: PKCS#7 signed messages. Wine's crypt32 gives no output for a streamed signed message
+/// PKCS#7 signed messages. Wine's crypt32 gives no output for a streamed signed message
 /// and cannot add a signer to a decoded one, so what is tested here is what runs under Wine.
 /// </summary>
 public class SignerTests
