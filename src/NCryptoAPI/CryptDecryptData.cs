@@ -14,7 +14,7 @@ namespace NCryptoAPI
     public class CryptDecryptData : IDisposable
     {
         Stream stream;
-        StreamOutputCallbackDelegate outputDelegat;
+        StreamOutputCallbackDelegate outputDelegate;
         List<string> NameStores;
         public int progress { get; set; }
         const uint X509_ASN_Encoding = 0x00000001;
@@ -30,7 +30,7 @@ namespace NCryptoAPI
             // The delegate is kept in a field so it stays alive as long as this object does.
             // CryptoAPI holds only a native pointer to it while a message is streaming, and that
             // pointer must stay valid until the handle is closed.
-            outputDelegat = StreamOutputCallback;
+            outputDelegate = StreamOutputCallback;
         }
 
         void FreePtr(IntPtr ptr)
@@ -148,7 +148,7 @@ namespace NCryptoAPI
                 // Setting the content length up front gives a definite-length encoding, so the
                 // total must be known before streaming starts.
                 CMsgStreamInfo.cbContent = LenMessStream;
-                CMsgStreamInfo.pfnStreamOutput = outputDelegat;
+                CMsgStreamInfo.pfnStreamOutput = outputDelegate;
                 stream = CryptMessStream;
                 infoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(CMsgStreamInfo));
 
@@ -272,7 +272,7 @@ namespace NCryptoAPI
             {
                 CMSG_STREAM_INFO MsgStreamInfo = new CMSG_STREAM_INFO();
                 MsgStreamInfo.cbContent = LenStreamIn;
-                MsgStreamInfo.pfnStreamOutput = outputDelegat;
+                MsgStreamInfo.pfnStreamOutput = outputDelegate;
                 infoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(MsgStreamInfo));
                 Marshal.StructureToPtr(MsgStreamInfo, infoPtr, false);
 
@@ -453,7 +453,7 @@ namespace NCryptoAPI
             {
                 CMSG_STREAM_INFO MsgStreamInfo = new CMSG_STREAM_INFO();
                 MsgStreamInfo.cbContent = LenStreamIn;
-                MsgStreamInfo.pfnStreamOutput = outputDelegat;
+                MsgStreamInfo.pfnStreamOutput = outputDelegate;
                 infoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(MsgStreamInfo));
                 Marshal.StructureToPtr(MsgStreamInfo, infoPtr, false);
 
@@ -561,7 +561,7 @@ namespace NCryptoAPI
                 MsgStreamInfo.cbContent = LenStreamIn;
                 // The callback is still registered, so any decoded output goes to whatever stream
                 // the last operation stored.
-                MsgStreamInfo.pfnStreamOutput = outputDelegat;
+                MsgStreamInfo.pfnStreamOutput = outputDelegate;
                 infoPtr = Marshal.AllocHGlobal(Marshal.SizeOf(MsgStreamInfo));
                 Marshal.StructureToPtr(MsgStreamInfo, infoPtr, false);
 

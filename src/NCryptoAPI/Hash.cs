@@ -20,10 +20,10 @@ namespace NCryptoAPI
             HashSafeHandle hHash = null;
             try
             {
-                IntPtr hashHalder = IntPtr.Zero;
+                IntPtr hashHandle = IntPtr.Zero;
                 // The hash object comes from cert.hProv, so HashAlg must be an algorithm that
                 // provider supports.
-                if (!CryptoAPI.CryptCreateHash(cert.hProv, HashAlg, IntPtr.Zero, 0, ref hashHalder))
+                if (!CryptoAPI.CryptCreateHash(cert.hProv, HashAlg, IntPtr.Zero, 0, ref hashHandle))
                 {
                     int code = Marshal.GetLastWin32Error();
                     return String.Format(HashStrings.CryptCreateHashError, code,
@@ -31,7 +31,7 @@ namespace NCryptoAPI
                 }
                 // Wrapping the raw handle right away means only the handle object carries it from
                 // here on.
-                hHash = new HashSafeHandle(hashHalder);
+                hHash = new HashSafeHandle(hashHandle);
                 if (!CryptoAPI.CryptHashData(hHash.Handle, Data, (uint)Data.Length, 0))
                 {
                     int code = Marshal.GetLastWin32Error();
@@ -87,14 +87,14 @@ namespace NCryptoAPI
             HashSafeHandle hHash = null;
             try
             {
-                IntPtr hashHalder = IntPtr.Zero;
-                if (!CryptoAPI.CryptCreateHash(cert.hProv, HashAlg, IntPtr.Zero, 0, ref hashHalder))
+                IntPtr hashHandle = IntPtr.Zero;
+                if (!CryptoAPI.CryptCreateHash(cert.hProv, HashAlg, IntPtr.Zero, 0, ref hashHandle))
                 {
                     int code = Marshal.GetLastWin32Error();
                     return String.Format(HashStrings.CryptCreateHashError, code,
                         WinErrors.GetSystemMessage(code));
                 }
-                hHash = new HashSafeHandle(hashHalder);
+                hHash = new HashSafeHandle(hashHandle);
                 if (!CryptoAPI.CryptHashData(hHash.Handle, Data, (uint)Data.Length, 0))
                 {
                     int code = Marshal.GetLastWin32Error();
@@ -144,14 +144,14 @@ namespace NCryptoAPI
             HashSafeHandle hHash = null;
             try
             {
-                IntPtr hashHalder = IntPtr.Zero;
-                if (!CryptoAPI.CryptCreateHash(cert.hProv, HashAlg, IntPtr.Zero, 0, ref hashHalder))
+                IntPtr hashHandle = IntPtr.Zero;
+                if (!CryptoAPI.CryptCreateHash(cert.hProv, HashAlg, IntPtr.Zero, 0, ref hashHandle))
                 {
                     int code = Marshal.GetLastWin32Error();
                     return String.Format(HashStrings.CryptCreateHashError, code,
                         WinErrors.GetSystemMessage(code));
                 }
-                hHash = new HashSafeHandle(hashHalder);
+                hHash = new HashSafeHandle(hashHandle);
                 if (!CryptoAPI.CryptHashData(hHash.Handle, Data, (uint)Data.Length, 0))
                 {
                     int code = Marshal.GetLastWin32Error();

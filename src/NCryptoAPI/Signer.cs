@@ -25,13 +25,13 @@ namespace NCryptoAPI
         /// The delegate is kept in a field so it stays alive while native code calls it back during
         /// encoding.
         /// </summary>
-        private CryptoAPI.StreamOutputCallbackDelegate outputDelegat;
+        private CryptoAPI.StreamOutputCallbackDelegate outputDelegate;
         private List<CRL> CRLs = new List<CRL>();
 
         public Signer()
         {
             progress = 0;
-            outputDelegat = new CryptoAPI.StreamOutputCallbackDelegate(this.StreamOutputCallback);
+            outputDelegate = new CryptoAPI.StreamOutputCallbackDelegate(this.StreamOutputCallback);
         }
 
         private void FreePtr(IntPtr ptr)
@@ -246,7 +246,7 @@ namespace NCryptoAPI
                 // cbContent tells the encoder the total content length in advance, so exactly
                 // DataLenIn bytes must be fed.
                 StreamInfo.cbContent = DataLenIn;
-                StreamInfo.pfnStreamOutput = this.outputDelegat;
+                StreamInfo.pfnStreamOutput = this.outputDelegate;
                 // The output stream is set before the message is opened, because the callback may
                 // write as soon as encoding starts.
                 this.stream = StreamOut;
