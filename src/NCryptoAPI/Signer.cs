@@ -225,7 +225,7 @@ namespace NCryptoAPI
                             crl.RawData.Length));
                         CRLBlobs.Add(CRLBlob);
                         Marshal.Copy(crl.RawData, 0, CRLBlob.Handle, crl.RawData.Length);
-                        object newBlob = new CryptoAPI.CRYPTOAPI_BLOB()
+                        CryptoAPI.CRYPTOAPI_BLOB newBlob = new CryptoAPI.CRYPTOAPI_BLOB()
                         {
                             cbData = (uint)crl.RawData.Length,
                             pbData = CRLBlob.Handle
@@ -337,7 +337,6 @@ namespace NCryptoAPI
         {
             ResultSign = null;
             IntPtr pSignInfo = IntPtr.Zero;
-            IntPtr pSignedInfo = IntPtr.Zero;
             MsgSafeHandle msgHandle = null;
             IntPtr Time = IntPtr.Zero;
             IntPtr TimeBLOB = IntPtr.Zero;
@@ -429,20 +428,20 @@ namespace NCryptoAPI
                         WinErrors.GetSystemMessage(code));
                 }
 
-                uint CountersigLen = 0;
+                uint EncodedMessageLen = 0;
                 // The first call with a null buffer gives the encoded message length for the
                 // second call.
                 if (!CryptoAPI.CryptMsgGetParam(msgHandle.Handle, CryptoAPI.CMSG_ENCODED_MESSAGE,
-                    0, null, ref CountersigLen))
+                    0, null, ref EncodedMessageLen))
                 {
                     int code = Marshal.GetLastWin32Error();
                     return String.Format(SignerStrings.CryptMsgGetParamError1, code,
                         WinErrors.GetSystemMessage(code));
                 }
-                ResultSign = new byte[CountersigLen];
+                ResultSign = new byte[EncodedMessageLen];
 
                 if (!CryptoAPI.CryptMsgGetParam(msgHandle.Handle, CryptoAPI.CMSG_ENCODED_MESSAGE,
-                    0, ResultSign, ref CountersigLen))
+                    0, ResultSign, ref EncodedMessageLen))
                 {
                     int code = Marshal.GetLastWin32Error();
                     return String.Format(SignerStrings.CryptMsgGetParamError2, code,
@@ -461,11 +460,9 @@ namespace NCryptoAPI
                     msgHandle.Dispose();
                 }
                 FreeStructure(pSignInfo, typeof(CryptoAPI.CMSG_SIGNER_ENCODE_INFO));
-                FreeStructure(pSignedInfo, typeof(CryptoAPI.CMSG_SIGNED_ENCODE_INFO));
                 FreeStructure(AttrBLOB, typeof(CryptoAPI.CRYPTOAPI_BLOB));
                 FreeStructure(pAttr, typeof(CryptoAPI.CRYPT_ATTRIBUTE));
                 FreePtr(pSignInfo);
-                FreePtr(pSignedInfo);
                 FreePtr(Time);
                 FreePtr(TimeBLOB);
                 FreePtr(AttrBLOB);
