@@ -17,14 +17,12 @@ namespace NCryptoAPI
         StreamOutputCallbackDelegate outputDelegate;
         List<string> NameStores;
         public int progress { get; set; }
-        const uint X509_ASN_Encoding = 0x00000001;
-        const uint PKCS_7_ASN_Encoding = 0x00010000;
         const uint CMSG_ENVELOPED = 3;
         const uint CMSG_CTRL_DECRYPT = 2;
         const uint CMSG_ENVELOPE_ALGORITHM_PARAM = 15;
         const uint CMSG_RECIPIENT_COUNT_PARAM = 17;
         const uint CMSG_RECIPIENT_INFO_PARAM = 19;
-        uint Encoding = X509_ASN_Encoding | PKCS_7_ASN_Encoding;
+        uint Encoding = X509_ASN_ENCODING | PKCS_7_ASN_ENCODING;
         public CryptDecryptData()
         {
             // The delegate is kept in a field so it stays alive as long as this object does.
@@ -658,10 +656,6 @@ namespace NCryptoAPI
                 }
                 // The list is empty if the header is never parsed within the given length.
                 return modelList;
-            }
-            catch
-            {
-                throw;
             }
             finally
             {
