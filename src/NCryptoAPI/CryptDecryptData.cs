@@ -324,8 +324,8 @@ namespace NCryptoAPI
                             needed = 4;
                             if (CryptMsgGetParam(hMsg.Handle, CMSG_RECIPIENT_COUNT_PARAM, 0u, result, ref needed))
                             {
-                                int Countcert = BitConverter.ToInt32(result, 0);
-                                for (int i = 0; i < Countcert; i++)
+                                int RecipientCount = BitConverter.ToInt32(result, 0);
+                                for (int i = 0; i < RecipientCount; i++)
                                 {
                                     // The first call passes a null buffer so CryptoAPI only
                                     // reports the size needed. The second call then fills a buffer
@@ -372,25 +372,25 @@ namespace NCryptoAPI
                                         X509Certificate2 cert = CertLoader.GetCert(name.Name, szSerialNum);
                                         if (cert != null)
                                         {
-                                            CRYPT_KEY_PROV_INFO info2 = new CRYPT_KEY_PROV_INFO();
-                                            CertContext pCertContext = new CertContext();
+                                            CRYPT_KEY_PROV_INFO provInfo = new CRYPT_KEY_PROV_INFO();
+                                            CertContext certContext = new CertContext();
                                             // The context is added to the list before it is
                                             // initialised, so the finally block disposes it even
                                             // if initialisation throws.
-                                            certificates.Add(pCertContext);
-                                            pCertContext.InitFromCertificate(cert);
+                                            certificates.Add(certContext);
+                                            certContext.InitFromCertificate(cert);
                                             // Decryption is attempted only when both provider info
                                             // and the private key initialise without an error
                                             // text.
-                                            if (string.IsNullOrEmpty(pCertContext.GetProviderInfo(ref info2)) &&
-                                                string.IsNullOrEmpty(pCertContext.InitPrivateKey(false, Messages.Library_init())))
+                                            if (string.IsNullOrEmpty(certContext.GetProviderInfo(ref provInfo)) &&
+                                                string.IsNullOrEmpty(certContext.InitPrivateKey(false, Messages.Library_init())))
                                             {
 
                                                 CMSG_CTRL_DECRYPT_PARA decryptPara = new CMSG_CTRL_DECRYPT_PARA();
                                                 decryptPara.cbSize = (uint)Marshal.SizeOf(decryptPara);
                                                 decryptPara.dwRecipientIndex = (uint)i;
-                                                decryptPara.dwKeySpec = pCertContext.dwKeySpec;
-                                                decryptPara.prov.hCryptProv = pCertContext.hProv;
+                                                decryptPara.dwKeySpec = certContext.dwKeySpec;
+                                                decryptPara.prov.hCryptProv = certContext.hProv;
 
                                                 infoPtrDecrypt = Marshal.AllocHGlobal(Marshal.SizeOf(decryptPara));
                                                 Marshal.StructureToPtr(decryptPara, infoPtrDecrypt, false);
@@ -604,8 +604,8 @@ namespace NCryptoAPI
                             needed = 4;
                             if (CryptMsgGetParam(hMsg.Handle, CMSG_RECIPIENT_COUNT_PARAM, 0u, result, ref needed))
                             {
-                                int Countcert = BitConverter.ToInt32(result, 0);
-                                for (int i = 0; i < Countcert; i++)
+                                int RecipientCount = BitConverter.ToInt32(result, 0);
+                                for (int i = 0; i < RecipientCount; i++)
                                 {
                                     if (!CryptMsgGetParam(hMsg.Handle, CMSG_RECIPIENT_INFO_PARAM, (uint)i, null, ref needed))
                                     {
