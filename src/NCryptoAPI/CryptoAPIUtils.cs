@@ -319,7 +319,7 @@ namespace NCryptoAPI
 
             ICertRequest certRequest = (ICertRequest) Activator.CreateInstance(Type.GetTypeFromProgID(CryptoAPIUtils.CryptoAPIUtils_38()));
             // The request string must be Base64, as flagged by CR_IN_BASE64.
-            int disposition = certRequest.Submit(CR_IN_BASE64, (string)Request, null, (string)AddressCA);
+            int disposition = certRequest.Submit(CR_IN_BASE64, Request, null, AddressCA);
 
             if (CR_DISP_ISSUED != disposition)
             {
@@ -559,9 +559,9 @@ namespace NCryptoAPI
             try
             {
                 // Получем список имен контейнеров
-                List<string> ListConteiners = new List<string>();
+                List<string> ContainerNames = new List<string>();
 
-                string Response = GetListContainers(context, ListConteiners);
+                string Response = GetListContainers(context, ContainerNames);
 
                 // A non-empty response from GetListContainers is an error text and is passed on
                 // unchanged. The search runs only on a complete list.
@@ -571,20 +571,20 @@ namespace NCryptoAPI
                 }
 
                 // Перерберем полученные контейнеры
-                foreach (var CountainerName in ListConteiners)
+                foreach (var Candidate in ContainerNames)
                 {
                     byte[] key = null;
 
                     // Если схема ГОСТ 2001 года - штатными функциями сравниваем PublicKeyBlob - для потребителя
                     if (ProviderType != (long) ProviderTypes.CryptoPro3410_2012_512_81)
                     {
-                        Response = GetPublicKeyBlobFromContainer(CountainerName, ProviderName, ProviderType, out key);
+                        Response = GetPublicKeyBlobFromContainer(Candidate, ProviderName, ProviderType, out key);
 
                         if (!string.IsNullOrEmpty(Response) || !context.PubKeyBlob.SequenceEqual(key))
                             continue;
 
                         // Нашли то что нужно
-                        ContainerName = CountainerName;
+                        ContainerName = Candidate;
                         return CryptoAPIUtils.CryptoAPIUtils_52();
                     }
 
@@ -601,11 +601,11 @@ namespace NCryptoAPI
                     }
 
                     // Выделяем память для получения ключевого идентификатора
-                    byte[] KEY_ID_CONT = new byte[KEY_ID_SIZE];
-                    byte[] KEY_ID_CERT = new byte[KEY_ID_SIZE];
+                    byte[] KEY_ID_CONTEXT = new byte[KEY_ID_SIZE];
+                    byte[] KEY_ID_CONTAINER = new byte[KEY_ID_SIZE];
 
                     // Получаем идентификатор ключа для контекста
-                    if (!CryptoAPI.CryptGetKeyParam(context.hPublicKey, (UInt32) KeyParameters.KP_KEYVAL, KEY_ID_CONT,
+                    if (!CryptoAPI.CryptGetKeyParam(context.hPublicKey, (UInt32) KeyParameters.KP_KEYVAL, KEY_ID_CONTEXT,
                         ref KEY_ID_SIZE, 0))
                     {
                         int LastError = Marshal.GetLastWin32Error();
@@ -617,7 +617,7 @@ namespace NCryptoAPI
                     // Ассоциируем наш открытый ключ с именем контейнера - получаем его контекст
                     IntPtr hourProv = IntPtr.Zero;
 
-                    if (!CryptoAPI.CryptAcquireContext(ref hourProv, CountainerName, ProviderName, ProviderType,
+                    if (!CryptoAPI.CryptAcquireContext(ref hourProv, Candidate, ProviderName, ProviderType,
                         (UInt32) dwFlags.None))
                     {
                         int LastError = Marshal.GetLastWin32Error();
@@ -631,7 +631,7 @@ namespace NCryptoAPI
 
                     // Получаем ключ
                     if (!CryptoAPI.CryptGetUserKey(hourProv, (UInt32) Algorithm.AT_KEYEXCHANGE, ref hourKey) ||
-                        !CryptoAPI.CryptGetKeyParam(hourKey, (UInt32) KeyParameters.KP_KEYVAL, KEY_ID_CERT, ref KEY_ID_SIZE, 0))
+                        !CryptoAPI.CryptGetKeyParam(hourKey, (UInt32) KeyParameters.KP_KEYVAL, KEY_ID_CONTAINER, ref KEY_ID_SIZE, 0))
                     {
                         // The error is read first, because releasing the handles can overwrite it.
                         // The key and provider handles are released on both the failure and
@@ -649,10 +649,10 @@ namespace NCryptoAPI
                     hProv.Dispose();
 
                     // Сравниваем лдюч контекста и ключ контейнера
-                    if (KEY_ID_CONT.SequenceEqual(KEY_ID_CERT))
+                    if (KEY_ID_CONTEXT.SequenceEqual(KEY_ID_CONTAINER))
                     {
                         // Нашли то что нужно
-                        ContainerName = CountainerName;
+                        ContainerName = Candidate;
 
                         return CryptoAPIUtils.CryptoAPIUtils_57();
                     }
