@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Xml.Serialization;
 using System.Runtime.InteropServices;
-using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using LicenseLib;
 
@@ -134,7 +132,7 @@ namespace NCryptoAPI
             {
                 // A new list is built on every read, so repeated access repeats the unmanaged
                 // reads.
-                List<CRLEntry> entryes = new List<CRLEntry>();
+                List<CRLEntry> entries = new List<CRLEntry>();
                 uint count = info.cCRLEntry;
                 int structSize = Marshal.SizeOf(typeof(CryptoAPI.CRL_ENTRY));
                 for (int i = 0; i < count; i++)
@@ -145,9 +143,9 @@ namespace NCryptoAPI
                     // processes.
                     CryptoAPI.CRL_ENTRY ent = (CryptoAPI.CRL_ENTRY)Marshal.PtrToStructure(new IntPtr(info.rgCRLEntry.ToInt64() + (long)i * structSize), typeof(CryptoAPI.CRL_ENTRY));
                     CRLEntry entry = new CRLEntry(ent);
-                    entryes.Add(entry);
+                    entries.Add(entry);
                 }
-                return entryes;
+                return entries;
             }
         }
 
