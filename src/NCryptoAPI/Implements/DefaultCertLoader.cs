@@ -33,18 +33,18 @@ namespace NCryptoAPI.Implements
             X509Certificate2Collection certificates = CryptoAPIUtils.getCertificatesFromStore(StoreName);
 
             // Both filters pass validOnly false, so expired or untrusted certificates still match.
-            X509Certificate2Collection twoResult = certificates.Find(X509FindType.FindByIssuerDistinguishedName, Issuer, false);
-            twoResult = twoResult.Find(X509FindType.FindBySerialNumber,
+            X509Certificate2Collection found = certificates.Find(X509FindType.FindByIssuerDistinguishedName, Issuer, false);
+            found = found.Find(X509FindType.FindBySerialNumber,
                 SerialNumber, false);
             // Returns null when nothing matches. When several certificates match, the first in
             // store order is returned.
-            if (twoResult.Count == 0)
+            if (found.Count == 0)
             {
                 return null;
             }
             else
             {
-                return twoResult[0];
+                return found[0];
             }
         }
 
