@@ -123,15 +123,14 @@ namespace NCryptoAPI
         /// </summary>
         public void ReadBuffFromStream(Stream stream, byte[] buff)
         {
-            int buffLen = buff.Length;
-            int needRead = buffLen;
+            int needRead = buff.Length;
             int totalRead = 0;
             do {
-                int allread = stream.Read(buff, totalRead, needRead);
-                if (allread <= 0 && needRead > 0)
+                int read = stream.Read(buff, totalRead, needRead);
+                if (read <= 0 && needRead > 0)
                     throw new EndOfStreamException();
-                totalRead += allread;
-                needRead -= allread;
+                totalRead += read;
+                needRead -= read;
             } while (needRead > 0);
         }
         /// <summary>
