@@ -533,7 +533,7 @@ namespace NCryptoAPI
                     Len = MaxLen;
                     ByteContainerName = new byte[Len];
                     Flags = dwFlags.CRYPT_NEXT;
-                };
+                }
 
                 return CryptoAPIUtils.CryptoAPIUtils_50();
             }
